@@ -106,9 +106,8 @@ public class Bullet : MonoBehaviour
             }
             else if(level < 60)
             {
-                // Grows only 0.01 over levels 0 to 59 (level 30 gives 0.405), then jumps to full
-                // damage.
-                boomScript.defaultBoom((int)(this.dame * (0.4f + 0.01f * level / 60) * (1 + plusDameTower)), 1.5f);
+                // Grows 0.01 a level (level 30 gives 0.7), reaching full damage at level 60.
+                boomScript.defaultBoom((int)(this.dame * (0.4f + 0.01f * level) * (1 + plusDameTower)), 1.5f);
             }
             else
             {
