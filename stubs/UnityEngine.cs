@@ -514,7 +514,7 @@ namespace UnityEngine
             return new GameObject(name) { prefab = true };
         }
 
-        public static IEnumerable<T> live<T>() where T : Component
+        public static List<T> live<T>() where T : Component
         {
             return components.OfType<T>().Where(c => c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled)).ToList();
         }
@@ -584,7 +584,7 @@ namespace UnityEngine
             {
                 body.transform.position += body.velocity * deltaTime;
             }
-            List<BoxCollider2D> colliders = live<BoxCollider2D>().ToList();
+            List<BoxCollider2D> colliders = live<BoxCollider2D>();
             var now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
