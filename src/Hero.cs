@@ -121,9 +121,6 @@ public class Hero : MonoBehaviour
     #endregion
     void shoot()
     {
-        Collider2D[] c = new Collider2D[0];
-        c = Physics2D.OverlapCircleAll(transform.position, 50);
-
         // Zero-length cast acts as an overlap test of radius distance on the enemy layer.
         RaycastHit2D[] r = Physics2D.CircleCastAll(transform.position, distance, new Vector2(0, 0), 0,
             GameplayController.instance.layerEnemy);
@@ -216,7 +213,7 @@ public class Hero : MonoBehaviour
             SoundController.instance.turnOnMusic(0);
             // Cleared so a repeated animation event without a new target fires nothing.
             target = null;
-        };
+        }
     }
 
 }

@@ -243,7 +243,6 @@ public class MissionController : MonoBehaviour
         if (getKey(StaticVar.keySaveGame[23], 0) >= 4)
         {
             missionPanel.transform.GetChild(3).GetChild(1).gameObject.SetActive(false);
-            dailyMission = missionPanel.transform.GetChild(3).GetChild(0);
 
             for (int i = 0; i < dailyInt.Length; i++)
             {

@@ -9,7 +9,7 @@ using LormeTix.Bridge;
 public class Spin : MonoBehaviour {
 	public Transform roll;
 	public GameObject spinReward;
-	bool isSpin = new bool();
+	bool isSpin;
 	// Use this for initialization
 	void Start () {
 		isSpin=false;
@@ -137,10 +137,7 @@ public class Spin : MonoBehaviour {
 	}
 
 	public IEnumerator countSpin(int i , int j,int l){
-		int max=100;
-		float f=(float)max/(float)i;
-		f=2;
-		yield return new WaitForSeconds(f*(0.05f));
+		yield return new WaitForSeconds(0.1f);
 		// Each step highlights a random cell. The landing cell is chosen by l, not by this roll.
 		int k = Random.Range(0,100)%roll.childCount;
 
@@ -160,7 +157,7 @@ public class Spin : MonoBehaviour {
 		}
 	}
 	public IEnumerator effectFinishSpin(int i ,int j){
-		float k = (0.2f);
+		float k = 0.2f;
 		yield return new WaitForSeconds(0.05f);
 
 		roll.GetChild (j%roll.childCount).GetChild (0).gameObject.SetActive (false);
