@@ -219,9 +219,9 @@ public class MissionController : MonoBehaviour
     /// </summary>
     public void loadMission()
     {
-        bool DailyMission = loadDailyMission();
-        bool GroupMission = loadGroupMission();
-        if (DailyMission || GroupMission)
+        bool dailyCanReceive = loadDailyMission();
+        bool groupCanReceive = loadGroupMission();
+        if (dailyCanReceive || groupCanReceive)
             missionButton.transform.GetChild(0).gameObject.SetActive(true);
         else missionButton.transform.GetChild(0).gameObject.SetActive(false);
     }
@@ -232,7 +232,7 @@ public class MissionController : MonoBehaviour
     /// </summary>
     public bool loadDailyMission()
     {
-        bool temp = false;
+        bool canReceive = false;
         Transform dailyMission = missionPanel.transform.GetChild(3).GetChild(0);
         for (int i = 0; i < dailyMission.childCount; i++)
         {
@@ -280,7 +280,7 @@ public class MissionController : MonoBehaviour
                     }
                     else
                     {
-                        temp = true;
+                        canReceive = true;
                     }
 
                 }
@@ -296,7 +296,7 @@ public class MissionController : MonoBehaviour
         {
             missionPanel.transform.GetChild(3).GetChild(1).gameObject.SetActive(true);
         }
-        return temp;
+        return canReceive;
     }
 
     /// <summary>
@@ -305,32 +305,32 @@ public class MissionController : MonoBehaviour
     /// </summary>
     public bool loadGroupMission()
     {
-        bool temp = false;
-        Transform dailyMission = missionPanel.transform.GetChild(4).GetChild(0);
-        for (int i = 0; i < dailyMission.childCount; i++)
+        bool canReceive = false;
+        Transform groupMission = missionPanel.transform.GetChild(4).GetChild(0);
+        for (int i = 0; i < groupMission.childCount; i++)
         {
-            Transform mission = dailyMission.GetChild(i).GetChild(0);
-            GroupMission dm = new GroupMission();
-            dm = dm.convertGroupMission(listGroupMission[i], i);
-            mission.GetChild(0).GetComponent<Text>().text = dm.name;
+            Transform mission = groupMission.GetChild(i).GetChild(0);
+            GroupMission gm = new GroupMission();
+            gm = gm.convertGroupMission(listGroupMission[i], i);
+            mission.GetChild(0).GetComponent<Text>().text = gm.name;
 
             int count = getKey(keyProcessGroupMission[i], 0);
             // Example: Count 10000 with 2500 progress fills a quarter of the bar.
-            mission.GetChild(1).GetChild(0).GetComponent<Image>().fillAmount = 1f * count / dm.count;
-            mission.GetChild(1).GetChild(0).GetChild(0).GetComponent<Text>().text = count + "/" + dm.count;
+            mission.GetChild(1).GetChild(0).GetComponent<Image>().fillAmount = 1f * count / gm.count;
+            mission.GetChild(1).GetChild(0).GetChild(0).GetComponent<Text>().text = count + "/" + gm.count;
 
             mission.GetChild(2).GetChild(0).gameObject.SetActive(false);
             mission.GetChild(2).GetChild(1).gameObject.SetActive(false);
             mission.GetChild(2).GetChild(2).gameObject.SetActive(false);
-            mission.GetChild(2).GetChild(dm.type).gameObject.SetActive(true);
-            mission.GetChild(2).GetChild(dm.type).GetChild(0).GetChild(0).GetComponent<Text>().text = "x" + dm.value;
-            if (count >= dm.count)
+            mission.GetChild(2).GetChild(gm.type).gameObject.SetActive(true);
+            mission.GetChild(2).GetChild(gm.type).GetChild(0).GetChild(0).GetComponent<Text>().text = "x" + gm.value;
+            if (count >= gm.count)
             {
                 mission.GetChild(2).GetChild(3).gameObject.SetActive(false);
                 mission.GetChild(2).GetChild(4).gameObject.SetActive(true);
                 // Claimed means the stored marker has reached the Count of the entry returned for
                 // this mission.
-                if (getKey(keyGroupMission[i], 0) >= dm.count)
+                if (getKey(keyGroupMission[i], 0) >= gm.count)
                 {
                     mission.GetChild(2).GetChild(4).GetChild(0).GetComponent<Text>().text = "RECEIVED";
                     mission.GetChild(2).GetChild(3).GetChild(0).GetComponent<Text>().text = "RECEIVED";
@@ -339,7 +339,7 @@ public class MissionController : MonoBehaviour
                 }
                 else
                 {
-                    temp = true;
+                    canReceive = true;
                 }
             }
             else
@@ -349,7 +349,7 @@ public class MissionController : MonoBehaviour
             }
 
         }
-        return temp;
+        return canReceive;
     }
 
     /// <summary>
@@ -380,13 +380,13 @@ public class MissionController : MonoBehaviour
         int index = int.Parse((g.name).Split('_')[1]) - 1;
         int count = getKey(keyProcessGroupMission[index], 0);
         int isReceive = getKey(keyGroupMission[index], 0);
-        GroupMission dm = new GroupMission();
-        dm = dm.convertGroupMission(listGroupMission[index], index);
-        if (count >= dm.count && isReceive < dm.count)
+        GroupMission gm = new GroupMission();
+        gm = gm.convertGroupMission(listGroupMission[index], index);
+        if (count >= gm.count && isReceive < gm.count)
         {
-            setKey(dm.count, keyGroupMission[index]);
-            receive(dm.type, dm.value);
-            Debug.Log("RECEIVED  " + dm.name);
+            setKey(gm.count, keyGroupMission[index]);
+            receive(gm.type, gm.value);
+            Debug.Log("RECEIVED  " + gm.name);
         }
         loadMission();
     }

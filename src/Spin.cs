@@ -136,44 +136,44 @@ public class Spin : MonoBehaviour {
 		}
 	}
 
-	public IEnumerator countSpin(int i , int j,int l){
+	public IEnumerator countSpin(int steps , int lastCell,int prize){
 		yield return new WaitForSeconds(0.1f);
-		// Each step highlights a random cell. The landing cell is chosen by l, not by this roll.
-		int k = Random.Range(0,100)%roll.childCount;
+		// Each step highlights a random cell. The landing cell is chosen by prize, not by this roll.
+		int cell = Random.Range(0,100)%roll.childCount;
 
-		roll.GetChild (k).GetChild (0).gameObject.SetActive (true);
+		roll.GetChild (cell).GetChild (0).gameObject.SetActive (true);
 		SoundController.instance.turnOnMusic(14);
-		roll.GetChild(k).GetChild(2).localScale= new Vector3(1.2f,1.2f,1f);
+		roll.GetChild(cell).GetChild(2).localScale= new Vector3(1.2f,1.2f,1f);
 
-		// j is the cell lit on the previous step. The first call passes 0.
-		roll.GetChild (j).GetChild (0).gameObject.SetActive (false);
-		roll.GetChild(j).GetChild(2).localScale= new Vector3(1f,1f,1f);
-		j=k;
-		i--;
-		if(i>0){
-			StartCoroutine(countSpin(i,j,l));
+		// lastCell is the cell lit on the previous step. The first call passes 0.
+		roll.GetChild (lastCell).GetChild (0).gameObject.SetActive (false);
+		roll.GetChild(lastCell).GetChild(2).localScale= new Vector3(1f,1f,1f);
+		lastCell=cell;
+		steps--;
+		if(steps>0){
+			StartCoroutine(countSpin(steps,lastCell,prize));
 		}else{
-			StartCoroutine(effectFinishSpin(l,j));
+			StartCoroutine(effectFinishSpin(prize,lastCell));
 		}
 	}
-	public IEnumerator effectFinishSpin(int i ,int j){
+	public IEnumerator effectFinishSpin(int prize ,int lastCell){
 		float k = 0.2f;
 		yield return new WaitForSeconds(0.05f);
 
-		roll.GetChild (j%roll.childCount).GetChild (0).gameObject.SetActive (false);
-		roll.GetChild(j).GetChild(2).localScale= new Vector3(1f,1f,1f);
+		roll.GetChild (lastCell%roll.childCount).GetChild (0).gameObject.SetActive (false);
+		roll.GetChild(lastCell).GetChild(2).localScale= new Vector3(1f,1f,1f);
 
-		roll.GetChild (i%roll.childCount).GetChild (0).gameObject.SetActive (true);
-		roll.GetChild(i).GetChild(2).localScale= new Vector3(1.35f,1.35f,1f);
+		roll.GetChild (prize%roll.childCount).GetChild (0).gameObject.SetActive (true);
+		roll.GetChild(prize).GetChild(2).localScale= new Vector3(1.35f,1.35f,1f);
 
 		for(int l=1;l<6;l++){
 			// The blink gaps shrink as k/l: 0.2s, 0.1s, about 0.067s, 0.05s, then 0.04s.
 			yield return new WaitForSeconds(k/l);
 			SoundController.instance.turnOnMusic(14);
-			roll.GetChild (i%roll.childCount).GetChild (0).gameObject.SetActive (false);
+			roll.GetChild (prize%roll.childCount).GetChild (0).gameObject.SetActive (false);
 			yield return new WaitForSeconds(k/l);
-			roll.GetChild (i%roll.childCount).GetChild (0).gameObject.SetActive (true);
+			roll.GetChild (prize%roll.childCount).GetChild (0).gameObject.SetActive (true);
 		}
-		spinFinish (i);
+		spinFinish (prize);
 	}
 }
