@@ -60,7 +60,7 @@ public class Scene
         {
             prefaps.bulletListPrefaps[i] = bullet("Bullet_" + i);
         }
-        prefaps.bulletVipListPrefaps = new[] { bullet("BulletVip_0") };
+        prefaps.bulletVipListPrefaps = new[] { bullet("BulletVip_0"), bullet("BulletVip_1") };
 
         scene.heroPrefap = Engine.prefab("Hero");
         scene.heroPrefap.AddComponent<Animator>().clipEvents["Attack"] = ("setBullet", 0.1f);

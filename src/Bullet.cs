@@ -94,12 +94,12 @@ public class Bullet : MonoBehaviour
         // Example: dame 100 with plusDameTower 0.25 gives 125; the cast truncates.
         int dame = (int)(this.dame * (1 + plusDameTower));
         int level = GameplayController.instance.level.level;
-        // lv 100 is tested first so typeBullet is never indexed with it.
-        if(lv == 100 || GameplayController.instance.typeBullet[lv] == 2)
+        // VIP levels (100 and above) are tested first so typeBullet is never indexed with them.
+        if(lv >= 100 || GameplayController.instance.typeBullet[lv] == 2)
         {
             GameObject boom = Instantiate(PrefapList.instance.boomBulletPrefaps[0], body.position, Quaternion.identity);
             Boom boomScript = boom.GetComponent<Boom>();
-            if (lv != 100)
+            if (lv < 100)
             {
                 // Splash is 40% plus 1% per lv, e.g. dame 100 at lv 10 gives 50.
                 boomScript.defaultBoom((int)(this.dame * (0.4f + lv * 0.01f) * (1 + plusDameTower)), 1.5f);

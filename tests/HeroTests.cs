@@ -50,6 +50,17 @@ public class HeroTests : GameTest
     }
 
     [Fact]
+    public void vipAboveHundredExplodesAndIsPooledBack()
+    {
+        scene.enemy(8, 0, 1000, 1);
+        Enemy second = scene.enemy(8.8f, 0, 1000, 1);
+        scene.hero(101, 1, 100, 1, 0, 0, 10);
+        Engine.run(2.5f);
+        Assert.Equal(1000 - 40, second.blood);
+        Assert.Equal(1, GameplayController.instance.listBulletTranform.GetChild(15).childCount);
+    }
+
+    [Fact]
     public void heroIsGoneAfterItsLastShot()
     {
         scene.enemy(8, 0, 100, 1);
