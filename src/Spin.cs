@@ -141,13 +141,13 @@ public class Spin : MonoBehaviour {
 		// Each step highlights a random cell. The landing cell is chosen by prize, not by this roll.
 		int cell = Random.Range(0,100)%roll.childCount;
 
-		roll.GetChild (cell).GetChild (0).gameObject.SetActive (true);
-		SoundController.instance.turnOnMusic(14);
-		roll.GetChild(cell).GetChild(2).localScale= new Vector3(1.2f,1.2f,1f);
-
 		// lastCell is the cell lit on the previous step. The first call passes 0.
 		roll.GetChild (lastCell).GetChild (0).gameObject.SetActive (false);
 		roll.GetChild(lastCell).GetChild(2).localScale= new Vector3(1f,1f,1f);
+
+		roll.GetChild (cell).GetChild (0).gameObject.SetActive (true);
+		SoundController.instance.turnOnMusic(14);
+		roll.GetChild(cell).GetChild(2).localScale= new Vector3(1.2f,1.2f,1f);
 		lastCell=cell;
 		steps--;
 		if(steps>0){
