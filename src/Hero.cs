@@ -170,12 +170,12 @@ public class Hero : MonoBehaviour
             }
             else
             {
-                // All VIP levels share pool child 15, but each instantiates its own prefab at
-                // index level - 100.
+                // All VIP levels share pool child 15; each reuses and instantiates only its own
+                // prefab at index level - 100.
                 Transform listBullet = GameplayController.instance.listBulletTranform.GetChild(15);
                 for (int i = 0; i < listBullet.childCount; i++)
                 {
-                    if (listBullet.GetChild(i).gameObject.activeSelf == false)
+                    if (listBullet.GetChild(i).gameObject.activeSelf == false && listBullet.GetChild(i).gameObject.name == PrefapList.instance.bulletVipListPrefaps[level - 100].name + "(Clone)")
                     {
                         listBullet.GetChild(i).gameObject.SetActive(true);
                         g = listBullet.GetChild(i).gameObject;
