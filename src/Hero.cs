@@ -173,9 +173,10 @@ public class Hero : MonoBehaviour
                 // All VIP levels share pool child 15; each reuses and instantiates only its own
                 // prefab at index level - 100.
                 Transform listBullet = GameplayController.instance.listBulletTranform.GetChild(15);
+                string cloneName = PrefapList.instance.bulletVipListPrefaps[level - 100].name + "(Clone)";
                 for (int i = 0; i < listBullet.childCount; i++)
                 {
-                    if (listBullet.GetChild(i).gameObject.activeSelf == false && listBullet.GetChild(i).gameObject.name == PrefapList.instance.bulletVipListPrefaps[level - 100].name + "(Clone)")
+                    if (listBullet.GetChild(i).gameObject.activeSelf == false && listBullet.GetChild(i).gameObject.name == cloneName)
                     {
                         listBullet.GetChild(i).gameObject.SetActive(true);
                         g = listBullet.GetChild(i).gameObject;
